@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using System.Reflection;
-using AutoCameraZoom;
-using BepInEx;
+using AutoCameraZoom.Example;
 using Xunit;
 
 // The plug-in's state is static, so it is loaded once and its tests run one at a time.
@@ -14,16 +12,16 @@ namespace AutoCameraZoom.Tests
     {
         public readonly string ConfigFile;
 
-        // Loads the plug-in as the loader and the engine do, from a hand-edited config file.
+        // Loads the plug-in as the start does, from a hand-edited config file in a fresh folder.
         public PluginFixture()
         {
-            Paths.ConfigPath = Path.Combine(Path.GetTempPath(), "AutoCameraZoom-" + Guid.NewGuid().ToString("N"));
-            ConfigFile = Path.Combine(Paths.ConfigPath, "AutoCameraZoom.cfg");
-            Directory.CreateDirectory(Paths.ConfigPath);
+            var folder = Path.Combine(Path.GetTempPath(), "AutoCameraZoom-" + Guid.NewGuid().ToString("N"));
+            ConfigFile = Path.Combine(folder, "AutoCameraZoom.cfg");
+            Directory.CreateDirectory(folder);
             File.WriteAllText(ConfigFile,
                 "[Activate]\nEnable Camera Zooming = true\nEnable LowCeiling Camera Zooming = true\nEnable Minimap Zooming = true\n" +
                 "[Camera]\nDefault Camera Zoom = 50\n");
-            typeof(Main).GetMethod("Awake", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new Main(), null);
+            Host.LoadPlugin(folder);
         }
     }
 
