@@ -11,26 +11,16 @@ namespace BepInEx
     [AttributeUsage(AttributeTargets.Class)]
     public class BepInPlugin : Attribute
     {
-        public string GUID { get; }
-        public string Name { get; }
-        public string Version { get; }
-
         public BepInPlugin(string GUID, string Name, string Version)
         {
-            this.GUID = GUID;
-            this.Name = Name;
-            this.Version = Version;
         }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class BepInProcess : Attribute
     {
-        public string ProcessName { get; }
-
         public BepInProcess(string ProcessName)
         {
-            this.ProcessName = ProcessName;
         }
     }
 
@@ -49,16 +39,16 @@ namespace BepInEx.Logging
 {
     public class ManualLogSource
     {
-        public string SourceName { get; }
+        private readonly string sourceName;
 
         public ManualLogSource(string sourceName)
         {
-            SourceName = sourceName;
+            this.sourceName = sourceName;
         }
 
         public void LogError(object data)
         {
-            Console.Error.WriteLine($"[Error  :{SourceName}] {data}");
+            Console.Error.WriteLine($"[Error  :{sourceName}] {data}");
         }
     }
 
