@@ -94,7 +94,6 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default(RaycastHit);
-            if (direction.y == 0f) return false;
             foreach (var surface in surfaces)
             {
                 if ((layerMask & (1 << surface.Value)) == 0) continue;

@@ -51,6 +51,7 @@ namespace AutoCameraZoom.Tests
         [Fact]
         public void Job2_CameraAwakeSetsTheLimitsAndTheDefaultDistance()
         {
+            // Started first, so StateMachine's table has read the loaded default before it changes.
             Start();
             var loaded = camDefault.Value;
             camDefault.Value = 6f;
@@ -69,6 +70,7 @@ namespace AutoCameraZoom.Tests
         [Fact]
         public void ZoomingOffLeavesTheGameValues()
         {
+            var loaded = (enableCamZooming.Value, enableCamLowCeilingZooming.Value, enableMinimapZooming.Value);
             enableCamZooming.Value = enableCamLowCeilingZooming.Value = enableMinimapZooming.Value = false;
             try
             {
@@ -78,7 +80,7 @@ namespace AutoCameraZoom.Tests
             }
             finally
             {
-                enableCamZooming.Value = enableCamLowCeilingZooming.Value = enableMinimapZooming.Value = true;
+                (enableCamZooming.Value, enableCamLowCeilingZooming.Value, enableMinimapZooming.Value) = loaded;
             }
         }
 
