@@ -11,7 +11,7 @@ namespace AutoCameraZoom
         public class StartShipControlPatch
         {
             // Finds out if player is sailing the viking ship or any other boat/ship
-            private static object currentShip;
+            private static string currentShip;
             /// <summary>
             /// If the ship lookup throws, currentShip keeps its value from the previous call, so a
             /// stale name can still pick the state below.
@@ -34,7 +34,7 @@ namespace AutoCameraZoom
 
                     // Matches the instantiated prefab name; any other ship name falls back to the
                     // generic boat state.
-                    if ((string)currentShip == "VikingShip(Clone)") SetPlayerState(PlayerState.isOnShipViking);
+                    if (currentShip == "VikingShip(Clone)") SetPlayerState(PlayerState.isOnShipViking);
                     else SetPlayerState(PlayerState.isOnShipOther);
 
                     // do minimap
