@@ -55,7 +55,7 @@ namespace AutoCameraZoom
             camLowCeiling = cfg.Bind("Camera", "LowCeiling Camera Zoom", 1.75f,
                 $"Camera distance from player when under a low ceiling.\nMinimum: {camZoomMin} Maximum: {camZoomMax}");
             ceilingDetectionRange = cfg.Bind("Camera", "Ceiling Detection Range", 1.5f,
-                $"The maximum distance(in meters) between the players head and the ceiling for LowCeiling Camera Zoom to take effect.\nI recommend you set it the same as LowCeiling Camera Zoom or slightly lower.\nMinimum: 0.0 Maximum: 10.0");
+                "The maximum distance(in meters) between the players head and the ceiling for LowCeiling Camera Zoom to take effect.\nI recommend you set it the same as LowCeiling Camera Zoom or slightly lower.\nMinimum: 0.0 Maximum: 10.0");
             camShipOther = cfg.Bind("Camera", "Boat Camera Zoom", 8f,
                 $"Camera distance from player when sailing a boat (Karve & Raft).\nThis setting does not affect the Longship.\nMinimum: {camZoomMin} Maximum: {camZoomMax}");
             camShipViking = cfg.Bind("Camera", "Longship Camera Zoom", 10f,
@@ -63,7 +63,7 @@ namespace AutoCameraZoom
             camTransitionDuration = cfg.Bind("Camera", "Camera Zooming Duration", 1.5f,
                 "How quickly(in seconds) the Camera zoom changes.\nA speed of 0 will update the Camera zoom instantly.");
             minimapDefault = cfg.Bind("Minimap", "Default Minimap Zoom", 0.015f,
-                $"Minimap zoom when not sailing a boat.\nI recommend you set it between 0.015 and 0.1.\nMinimum: 0.015 Maximum: 1.0");
+                "Minimap zoom when not sailing a boat.\nI recommend you set it between 0.015 and 0.1.\nMinimum: 0.015 Maximum: 1.0");
             minimapShip = cfg.Bind("Minimap", "Boat Minimap Zoom", 0.028f,
                 "Minimap zoom while sailing a boat. All boats/ships are affected.\nI recommend you set it between 0.015 and 0.1.\nMinimum: 0.015 Maximum: 1.0");
             minimapTransitionDuration = cfg.Bind("Minimap", "Minimap Zooming Duration", 1.5f,
